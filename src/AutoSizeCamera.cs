@@ -80,8 +80,8 @@ public class AutoSizeCamera : MonoBehaviour {
         GetSafeArea();
         OffsetFromTarget();
         AutoSize();
-        AutoAdjustIfSafeAreaChanges();
         CalculateMaximumScale();
+        AutoAdjustIfSafeAreaChanges();
         CalculateOptimalScale();
         ScaleAndOffset();
         BounceAndFloat();

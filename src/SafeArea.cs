@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public static class SafeArea {
+    public static Rect safeArea { get { return Screen.safeArea; } }
+}

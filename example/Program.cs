@@ -62,6 +62,11 @@ Input.mousePosition = new Vector3(900, 500, 0);
 Host.Frame(frame, new Event { type = EventType.ScrollWheel, delta = new Vector2(0, -3) });
 Run(0.5f);
 Show("scroll in at (900,500)");
+Input.mouseButtonsHeld[1] = true;
+Host.Frame(frame);
+Input.mousePosition = new Vector3(860, 470, 0);
+Host.Frame(frame);
+Show("right-mouse drag");
 
 // The level-select screen: icons with outer hitboxes in a container, on a phone.
 Host.Reset();

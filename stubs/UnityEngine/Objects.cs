@@ -18,7 +18,6 @@ namespace UnityEngine {
         private bool active = true;
         public int layer;
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name, params Type[] components) {
             this.name = name;

@@ -119,9 +119,7 @@ namespace UnityEngine {
         }
 
         private static void Send(string message) {
-            foreach(Behaviour behaviour in Behaviour.Live()) {
-                if(behaviour.isActiveAndEnabled) behaviour.Send(message);
-            }
+            foreach(Behaviour behaviour in Behaviour.Live()) behaviour.Send(message);
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body) {

@@ -322,12 +322,12 @@ public class AutoSizeCamera : MonoBehaviour {
     void ScaleAndOffsetMouse() {
         if(!dragging) {
             if(Input.GetMouseButtonDown(1)) {
-                StartPan((Vector2) Input.mousePosition);
+                StartPan(Input.mousePosition);
                 inputMethod = InputMethod.Mouse;
             }
             return;
         }
-        UpdateVelocity((Vector2)Input.mousePosition);
+        UpdateVelocity(Input.mousePosition);
         if(!Input.GetMouseButton(1)) {
             EndPan();
         }

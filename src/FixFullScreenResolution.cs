@@ -18,7 +18,7 @@ public class FixFullScreenResolution : MonoBehaviour {
 			if ( Screen.fullScreen != previousFullScreen ) {
 				if ( Screen.fullScreen ) {
 					var resolution = Screen.currentResolution;
-					Screen.SetResolution( resolution.width, Screen.currentResolution.height, true );
+					Screen.SetResolution( resolution.width, resolution.height, true );
 				}
 				previousFullScreen = Screen.fullScreen;
 			}

@@ -542,8 +542,8 @@ public class AutoSizeCamera : MonoBehaviour {
             }
         }
         Vector2 size = max - min;
-        Vector2 rubberOffset = min - offset - offsetBy + safeArea.size / 2f;
-        Vector2 rubberOffset2 = max - offset - offsetBy - safeArea.size / 2f;
+        Vector2 minOverlap = min - offset - offsetBy + safeArea.size / 2f;
+        Vector2 maxOverlap = max - offset - offsetBy - safeArea.size / 2f;
         Vector2 result = Vector2.zero;
         for(int i = 0; i < 2; i ++) {
             // When the level is narrower than the safe area on this axis, the correction recentres
@@ -551,11 +551,11 @@ public class AutoSizeCamera : MonoBehaviour {
             if(size[i] < safeArea.size[i]) {
                 result[i] = -offset[i] - offsetBy[i];
             }
-            else if(rubberOffset[i] > 0f) {
-                result[i] = rubberOffset[i];
+            else if(minOverlap[i] > 0f) {
+                result[i] = minOverlap[i];
             }
-            else if(rubberOffset2[i] < 0f) {
-                result[i] = rubberOffset2[i];
+            else if(maxOverlap[i] < 0f) {
+                result[i] = maxOverlap[i];
             }
         }
         return result;

@@ -2,6 +2,7 @@
 // feeds them input, runs frames and prints what each job gave.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -11,7 +12,7 @@ void Run(float seconds, Event guiEvent = null) {
     for(float t = 0; t < seconds; t += frame) Host.Frame(frame, guiEvent);
 }
 void Touches(params (Vector2 position, TouchPhase phase)[] touches) {
-    Input.touches = Array.ConvertAll(touches, t => new Touch { fingerId = Array.IndexOf(touches, t), position = t.position, phase = t.phase });
+    Input.touches = touches.Select((t, i) => new Touch { fingerId = i, position = t.position, phase = t.phase }).ToArray();
     Host.Frame(frame);
 }
 

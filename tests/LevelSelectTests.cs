@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -38,7 +39,7 @@ public class LevelSelectTests {
     }
 
     void Tap(params (float x, TouchPhase phase)[] touches) {
-        Input.touches = System.Array.ConvertAll(touches, t => new Touch { fingerId = System.Array.IndexOf(touches, t), position = new Vector2(640 + t.x, 360), phase = t.phase });
+        Input.touches = touches.Select((t, i) => new Touch { fingerId = i, position = new Vector2(640 + t.x, 360), phase = t.phase }).ToArray();
         Host.Frame(1f / 60f);
     }
 
